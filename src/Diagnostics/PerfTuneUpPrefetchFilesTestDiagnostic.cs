@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using HP.Vision.HW.Devices;
+using HP.Vision.Models;
+using HP.Vision.Models.CDX;
+using Ixvevo.Bridge.Client.BusinessLogic.CommonBL;
+using Ixvevo.Bridge.Client.BusinessLogic.CommonBL.DataTypes;
+using Ixvevo.Bridge.Client.BusinessLogic.CommonBL.DataTypes.SharedMemory;
+using Ixvevo.Bridge.Client.BusinessLogic.CommonBL.Interfaces;
+using Ixvevo.Bridge.Client.BusinessLogic.CommonBL.Utilities;
+using Ixvevo.Bridge.Client.BusinessLogic.CommonBL.Utilities.ReturnCodes;
+using Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.DataTypes;
+using Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Interfaces;
+using Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions;
+using HP.Vision.Utils.Logging;
+
+namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
+{
+    /// <summary>
+    /// Diagnostic that reports a fixed "no issues found" prefetch files result, paired with the
+    /// prefetch files clean-up solution.
+    /// </summary>
+    public class PerfTuneUpPrefetchFilesTestDiagnostic : IPerfTuneupDiagnostic
+    {
+        public PerfTuneUpPrefetchFilesTestDiagnostic()
+        {
+            Name = "Prefetch Files Diagnositc Test";
+            Description = "This made Prefetch File Check before clean up temporary files";
+            // Id 2 among the tune-up diagnostics; the recycle bin check uses 3 and search indexing
+            // 5, so ids stay distinct.
+            DiagnosticId = 2;
+            // Unlike the other two checks, this property has a setter, so callers can change the
+            // minimum version after construction.
+            MinimumFusionVersion = new Version(1, 55);
+        }
+
+        #region IDiagnostic Implementation
+
+        public string Name { get; }
+
+        public string Description { get; }
+
+        public int DiagnosticId { get; }
+
+        public Version MinimumFusionVersion { get; set; }
+
+        async Task<BaseDiagnosticResult> IDiagnostic.RunDiagnosticAsync()
+        {
+            // Both collections are created outside Task.Run so the outer catch can still return
+            // them, empty if the worker failed before adding.
+            Dictionary<TaskResponse, List<ISolution>> TaskResponses = new Dictionary<TaskResponse, List<ISolution>>();
+            List<ISolution> solutionList = new List<ISolution>();
+
+            try
+            {
+                // Any exception from the worker, including one rethrown below, is caught by the
+                // outer catch and turned into a result instead of a fault.
+                return await Task.Run(() =>
+                {
+                    try
+                    {
+
+                        PrefetchFilesTest(out DataTypes.PerfTuneupTaskResponse taskResponse, out IPerfTuneupSolution solution);
+                        // The solution list is added even when empty, so the response key is
+                        // always paired with a list, never with null.
+                        if (solution != null)
+                        {
+                            solutionList.Add(solution);
+                        }
+                        // Only one response is added per run, so this Add never meets a duplicate
+                        // key within one call.
+                        TaskResponses.Add(taskResponse, solutionList);
+
+                        return new PerfTuneupDiagnosticResult(TaskResponses, null);
+                    }
+                    catch (Exception)
+                    {
+                        throw;
+                    }
+                });
+            }
+            catch
+            {
+                // Failure yields a result with an empty dictionary rather than an exception.
+                return new PerfTuneupDiagnosticResult(TaskResponses, null);
+            }
+        }
+
+        #endregion
+        #region Private functions
+        /// <summary>
+        /// Builds the prefetch files test result and its matching solution
+        /// </summary>
+        /// <returns>returns the status id of the test</returns> 
+        private int PrefetchFilesTest(out PerfTuneupTaskResponse taskResponse, out IPerfTuneupSolution solution)
+        {
+            solution = new PerfTuneupPrefetchFilesSolution();
+            DateTime startTime = DateTime.UtcNow;
+            // new Guid() is the all-zero Guid, not a fresh one; every run of this test carries the
+            // same TestID.
+            Guid testID = new Guid();
+            // Starts as IssueDetected so the status only becomes NoIssuesDetected after the record
+            // is built and serialized.
+            PerfTuneupStatusId returnValue = PerfTuneupStatusId.IssueDetected;
+            string testVersion = string.Empty;
+            try
+            {
+                CDXDataContract result = new CDXDataContract()
+                {
+                    CoreData = new CoreData()
+                    {
+                        TestName = "FactoryPerformanceTuneUpPreFetchFilesTest",
+                        TestID = testID.ToString(),
+                        Result = PerfTunepOverallResult.Successful.ToString(),
+                        ReturnCode = 2201,
+                        ReturnMessage = "No issues found during test execution.",
+                        TestVersion = "1.0.0.1"
+                    },
+
+                };
+                // Serializing logs the record in the shared diagnostic format; a failure here
+                // rethrows before the status changes.
+                result.Serialize();
+                returnValue = PerfTuneupStatusId.NoIssuesDetected;
+                testVersion = result.CoreData.TestVersion;
+                // Round-trips the TestID string back into testID, which leaves it unchanged
+                // because the string came from testID.
+                Guid.TryParse(result.CoreData.TestID, out testID);
+                //validating the returncodes
+                ReturnCodeMapper returncodeMapper =
+                        new ReturnCodeMapper("0" + result.CoreData.ReturnCode.ToString(), DiagnosticModule.PerfTuneup);
+
+                // The message and code 2201 repeat the CoreData values and must be changed
+                // together with them.
+                taskResponse = new PerfTuneupTaskResponse(this.Name,
+                    this.Description,
+                    "No issues found during test execution.",
+                    startTime,
+                    DateTime.UtcNow,
+                    testID,
+                    testVersion,
+                    returnValue,
+                    2201, SolutionType.NotConfigured);
+
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+
+
+            // Cast of the status enum; the caller ignores this value and uses only the out
+            // parameters.
+            return (int)returnValue;
+        }
+
+        /// <summary>
+        /// Returns null for a null or empty code; otherwise looks up the code by this type's full
+        /// name.
+        /// </summary>
+        private ReturnCode GetReturnCode(string returncode)
+        {
+            ReturnCode returncodeAssesment = null;
+
+            if (!string.IsNullOrEmpty(returncode))
+            {
+                ReturnCodeMapper returncodeMapper =
+                    new ReturnCodeMapper(returncode, DiagnosticModule.PerfTuneup);
+
+                returncodeAssesment = returncodeMapper.GetReturnCodeforTest(this.GetType().ToString());
+            }
+
+            return returncodeAssesment;
+        }
+        #endregion
+
+    }
+
+
+}
