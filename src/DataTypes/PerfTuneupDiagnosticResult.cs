@@ -17,7 +17,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.DataTypes
         /// </summary>
         /// <param name="taskResponses">The task responses.</param>
         /// <param name="device">The device.</param>
-        public PerfTuneupDiagnosticResult(Dictionary<TaskResponse, List<ISolution>> taskResponses, IDeviceItem device)
+        public PerfTuneupDiagnosticResult(Dictionary<TaskResponse, List<ISolution>> taskResponses, IDeviceItem device = null)
             : base(taskResponses, device)
         {
         }

@@ -6,7 +6,6 @@ using HP.Vision.Models;
 using HP.Vision.Models.CDX;
 using Ixvevo.Bridge.Client.BusinessLogic.CommonBL;
 using Ixvevo.Bridge.Client.BusinessLogic.CommonBL.DataTypes;
-using Ixvevo.Bridge.Client.BusinessLogic.CommonBL.DataTypes.SharedMemory;
 using Ixvevo.Bridge.Client.BusinessLogic.CommonBL.Interfaces;
 using Ixvevo.Bridge.Client.BusinessLogic.CommonBL.Utilities;
 using Ixvevo.Bridge.Client.BusinessLogic.CommonBL.Utilities.ReturnCodes;

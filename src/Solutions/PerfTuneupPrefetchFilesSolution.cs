@@ -1,6 +1,5 @@
 using Ixvevo.Bridge.Client.BusinessLogic.CommonBL;
 using Ixvevo.Bridge.Client.BusinessLogic.CommonBL.DataTypes;
-using Ixvevo.Bridge.Client.BusinessLogic.CommonBL.Http;
 using Ixvevo.Bridge.Client.BusinessLogic.CommonBL.Interfaces;
 using Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics;
 using Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Interfaces;

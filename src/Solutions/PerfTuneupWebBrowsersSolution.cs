@@ -9,7 +9,6 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
     using Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.DataTypes;
     using Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Interfaces;
     using Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Utilities.JsonObjects;
-    using Ixvevo.Bridge.Client.BusinessLogic.Errors;
     using System.IO;
     using Ixvevo.Bridge.Client.SDKs.FileSystemSDK;
     using Ixvevo.Bridge.Client.SDKs.FileSystemSDK.JsonObjects;
@@ -172,7 +171,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
 
                 // The status is Success only when result is exactly 1. Both -1 and the untouched
                 // default of 0 map to GeneralError.
-                PerfTuneupTaskResponse res = new PerfTuneupTaskResponse(name: this.Name, description: this.Description, responseMessage: errorMessage, startTime: startTime, endTime: DateTime.UtcNow, taskId: taskid, version: "1.0.0.2", status: result == 1 ? PerfTuneupStatusId.Success : PerfTuneupStatusId.GeneralError, code: Convert.ToInt32(retCode.Code), solution: SolutionType.PerformanceTuneup);
+                PerfTuneupTaskResponse res = new PerfTuneupTaskResponse(name: this.Name, description: this.Description, errorDescription: errorMessage, startTime: startTime, endTime: DateTime.UtcNow, testId: taskid, version: "1.0.0.2", perfTuneupStatusId: result == 1 ? PerfTuneupStatusId.Success : PerfTuneupStatusId.GeneralError, resultCode: Convert.ToInt32(retCode.Code), solutionType: SolutionType.PerformanceTuneup);
 
                 var taskResponses = new Dictionary<TaskResponse, List<ISolution>>()
                 {
@@ -181,7 +180,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
 
                 return new PerfTuneupDiagnosticResult(
                     taskResponses: taskResponses,
-                    exception: null);
+                    device: null);
             }
             catch (Exception)
             {
