@@ -17,17 +17,21 @@ namespace Ixvevo.Bridge.Client.SDKs.WindowsNTSDK
         private const int ServiceStopped = 1;
 
         /// <summary>Stores the mode as the service's Start value; false for an unknown service.</summary>
-        public static async Task<bool> SetNTServiceStartupTypeAsync(string serviceName, ulong startMode)
+        public static Task<bool> SetNTServiceStartupTypeAsync(string serviceName, ulong startMode)
         {
-            return Directory.Exists(WindowsRegistryHelper.KeyFolder(ServicesKey + serviceName))
-                && await WindowsRegistryHelper.WriteRegistryValueAsync(ServicesKey + serviceName, "Start", RegistryValueDataTypes.RegDword, startMode);
+            return WriteServiceValueAsync(serviceName, "Start", startMode);
         }
 
         /// <summary>Records the service stopped as its State value; false for an unknown service.</summary>
-        public static async Task<bool> StopNTServiceAsync(string serviceName)
+        public static Task<bool> StopNTServiceAsync(string serviceName)
+        {
+            return WriteServiceValueAsync(serviceName, "State", ServiceStopped);
+        }
+
+        private static async Task<bool> WriteServiceValueAsync(string serviceName, string valueName, object value)
         {
             return Directory.Exists(WindowsRegistryHelper.KeyFolder(ServicesKey + serviceName))
-                && await WindowsRegistryHelper.WriteRegistryValueAsync(ServicesKey + serviceName, "State", RegistryValueDataTypes.RegDword, ServiceStopped);
+                && await WindowsRegistryHelper.WriteRegistryValueAsync(ServicesKey + serviceName, valueName, RegistryValueDataTypes.RegDword, value);
         }
     }
 }
