@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using HP.Vision.Models.CDX;
-using HP.Vision.Utils.Logging;
 using Ixvevo.Bridge.Client.BusinessLogic.CommonBL.DataTypes;
 using Ixvevo.Bridge.Client.BusinessLogic.CommonBL.Interfaces;
 using Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL;
