@@ -108,7 +108,6 @@ IDs: 0 SFC, 1 temporary files, 2 prefetch, 3 recycle bin, 4 web browsers, 5 sear
             notification = e.ResultItem.Data;
             completed.Set();
         };
-        bool started = false;
         foreach (string startTime in startTimes.DefaultIfEmpty(null))
         {
             var request = new CDXDataContract();
@@ -117,12 +116,13 @@ IDs: 0 SFC, 1 temporary files, 2 prefetch, 3 recycle bin, 4 web browsers, 5 sear
             item.UpdateRequestFromExternal(request);
             item.PerformRequest();
             CDXDataContract response = item.GetOutGoingContract();
-            started |= response.CoreData.UIRendering.MessageID == "Label_Message_tempTask_started";
             Console.WriteLine("response: " + JsonConvert.SerializeObject(response, Formatting.Indented));
-        }
-        if (started)
-        {
-            Console.WriteLine(completed.Wait(TimeSpan.FromSeconds(30)) ? "notification: " + JsonConvert.SerializeObject(notification, Formatting.Indented) : "no completion notification within 30 s");
+            // As the client's task sequencer does, the work's completion is awaited before the next request.
+            if (response.CoreData.UIRendering.MessageID == "Label_Message_tempTask_started")
+            {
+                Console.WriteLine(completed.Wait(TimeSpan.FromSeconds(30)) ? "notification: " + JsonConvert.SerializeObject(notification, Formatting.Indented) : "no completion notification within 30 s");
+                completed.Reset();
+            }
         }
     }
 

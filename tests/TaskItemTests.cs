@@ -33,11 +33,11 @@ namespace PerfTuneupBL.Tests
             };
 
             CDXDataContract first = Perform(item, "Alt1PerformanceSystemFileCheckTest", new StateInfo { StartTime = "2026-12-14T10:00:00Z" });
+            Assert.True(completed.Wait(TimeSpan.FromSeconds(30)));
             CDXDataContract second = Perform(item, "Alt1PerformanceSystemFileCheckTest", new StateInfo { StartTime = "2026-12-14T10:00:00Z" });
 
             Assert.Equal("tempTask started.", first.CoreData.UIRendering.Message);
             Assert.Equal("tempTask in progress.", second.CoreData.UIRendering.Message);
-            Assert.True(completed.Wait(TimeSpan.FromSeconds(30)));
             Assert.Equal("Alt1PerformanceSystemFileCheckTest", notification.CoreData.TaskName);
             Assert.Equal("Pass", notification.CoreData.Result);
             Assert.Equal("tempTask Completed.", notification.CoreData.UIRendering.Message);
