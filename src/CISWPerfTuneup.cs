@@ -17,7 +17,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL
         /// <summary>
         /// temp Task for backgroung work while UI is running
         /// </summary>
-        static BackgroundWorker tempTask = null;
+        BackgroundWorker tempTask = null;
 
         String tempTaskStartTime = string.Empty;
 
@@ -40,8 +40,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL
         /// </summary>
         public CISWPerfTuneup() : base()
         {
-            // The worker is static, so each new instance replaces the worker and its handlers for
-            // every instance of this class.
+            // Each instance has its own worker, bound to its own handlers and state.
             MakeNew();
             tempTask = new BackgroundWorker();
             tempTask.DoWork += new DoWorkEventHandler(TempTask_DoWork);

@@ -24,6 +24,8 @@ namespace PerfTuneupBL.Tests
         public void SystemFileCheckTaskStartsOnceAndNotifiesItsCompletion()
         {
             var item = new CISWPerfTuneup();
+            // A later instance must not take over this one's background work.
+            new CISWPerfTuneup();
             var completed = new ManualResetEventSlim();
             CDXDataContract notification = null;
             item.LogEventSender.Notify += (sender, e) =>
