@@ -60,8 +60,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
         /// <returns>Diagnostic Results</returns>
         async Task<BaseDiagnosticResult> IDiagnostic.RunDiagnosticAsync()
         {
-            // Created outside Task.Run so the outer catch can still return a result; if the task
-            // fails first, that result holds an empty dictionary.
+            // Created outside Task.Run and filled by the task.
             Dictionary<TaskResponse, List<ISolution>> TaskResponses = new Dictionary<TaskResponse, List<ISolution>>();
             List<ISolution> solutionList = new List<ISolution>();
             try
@@ -95,9 +94,8 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
             }
             catch
             {
-                // Any failure is turned into an empty result instead of an exception, so callers
-                // see no entries rather than an error.
-                return new PerfTuneupDiagnosticResult(TaskResponses, null);
+                // A failure reaches the caller; an empty result would hide it.
+                throw;
             }
         }
 

@@ -45,15 +45,14 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
         async Task<BaseDiagnosticResult> IDiagnostic.RunDiagnosticAsync()
         {
 
-            // Both collections are created outside Task.Run so the outer catch can still return
-            // them, empty if the worker failed before adding.
+            // Both collections are created outside Task.Run and filled by the worker.
             Dictionary<TaskResponse, List<ISolution>> TaskResponses = new Dictionary<TaskResponse, List<ISolution>>();
             List<ISolution> solutionList = new List<ISolution>();
 
             try
             {
-                // Any exception from the worker, including one rethrown below, is caught by the
-                // outer catch and turned into a result instead of a fault.
+                // Any exception from the worker, including one rethrown below, is rethrown by the
+                // outer catch to the caller.
                 return await Task.Run(() =>
                 {
                     try
@@ -78,8 +77,8 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
             }
             catch
             {
-                // Failure yields a result with an empty dictionary rather than an exception.
-                return new PerfTuneupDiagnosticResult(TaskResponses, null);
+                // A failure reaches the caller; an empty result would hide it.
+                throw;
             }
         }
 

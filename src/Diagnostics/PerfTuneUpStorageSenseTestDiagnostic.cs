@@ -60,14 +60,13 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
         /// <returns>Diagnostic Results</returns>
         async Task<BaseDiagnosticResult> IDiagnostic.RunDiagnosticAsync()
         {
-            // Declared before the try so the catch can return it; on failure the result carries an
-            // empty dictionary.
+            // Declared before the try and filled by the task.
             Dictionary<TaskResponse, List<ISolution>> TaskResponses = new Dictionary<TaskResponse, List<ISolution>>();
             List<ISolution> solutionList = new List<ISolution>();
             try
             {
                 // Awaiting the Task.Run wrapper lets an exception from StorageSenseTest reach the
-                // outer catch instead of escaping.
+                // outer catch, which rethrows it.
                 return await Task.Run(() =>
                 {
                     //Execute issue detector Class
@@ -95,8 +94,8 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
             }
             catch
             {
-                // Failures become an empty result rather than a thrown exception.
-                return new PerfTuneupDiagnosticResult(TaskResponses, null);
+                // A failure reaches the caller; an empty result would hide it.
+                throw;
             }
         }
 

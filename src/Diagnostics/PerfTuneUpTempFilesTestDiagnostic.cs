@@ -58,7 +58,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
         /// <returns>Diagnostic Results</returns>
         async Task<BaseDiagnosticResult> IDiagnostic.RunDiagnosticAsync()
         {
-            // Kept outside Task.Run so the catch can return it, empty if the task failed.
+            // Kept outside Task.Run and filled by the task.
             Dictionary<TaskResponse, List<ISolution>> TaskResponses = new Dictionary<TaskResponse, List<ISolution>>();
             List<ISolution> solutionList = new List<ISolution>();
             try
@@ -92,8 +92,8 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
             }
             catch
             {
-                // Errors produce an empty result instead of propagating to the caller.
-                return new PerfTuneupDiagnosticResult(TaskResponses, null);
+                // A failure reaches the caller; an empty result would hide it.
+                throw;
             }
         }
 

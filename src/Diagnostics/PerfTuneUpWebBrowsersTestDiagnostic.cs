@@ -72,8 +72,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
         /// </returns>
         async Task<BaseDiagnosticResult> IDiagnostic.RunDiagnosticAsync()
         {
-            // These are declared outside Task.Run so that the outer catch can still return
-            // whatever was collected before a failure.
+            // These are declared outside Task.Run and filled by the test.
             Dictionary<TaskResponse, List<ISolution>> TaskResponses = new Dictionary<TaskResponse, List<ISolution>>();
             List<ISolution> solutionList = new List<ISolution>();
             
@@ -108,9 +107,8 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
             }
             catch
             {
-                // Any failure is turned into a result, so callers never see an exception. If the
-                // test threw before Add, the dictionary is empty.
-                return new PerfTuneupDiagnosticResult(TaskResponses, null);
+                // A failure reaches the caller; an empty result would hide it.
+                throw;
             }
         }
 

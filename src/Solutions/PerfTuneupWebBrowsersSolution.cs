@@ -550,7 +550,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                 if (this.SubFolder.Equals(SubFolders.History))
                 {
                     // DeleteIfExist returns true for a missing file. So this is false only when
-                    // places.sqlite exists and could not be deleted.
+                    // no profile was found or places.sqlite exists and could not be deleted.
                     Deleted = await DeleteIfExist(MozillaProfilePath, @"places.sqlite");
                     CleanupResult.MozillaHistoryCleanup = Deleted;
                     // Once the main database is handled, the -shm and -wal companions are deleted,
@@ -652,6 +652,13 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
         /// <returns>bool</returns>
         private static async Task<bool> DeleteIfExist(string MozillaProfilePath, string fileName)
         {
+            // Without a profile folder nothing is cleaned, and the file name alone would name a
+            // file in the current folder.
+            if (string.IsNullOrEmpty(MozillaProfilePath))
+            {
+                return false;
+            }
+
             // The same combined path is both checked and deleted, for example a profile path plus
             // "cookies".
             bool Exist = await FileSystemHelper.CheckPathExistsAsync(Path.Combine(MozillaProfilePath, fileName));
