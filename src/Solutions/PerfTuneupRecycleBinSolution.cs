@@ -93,7 +93,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
             catch(Exception exc)
             {
                 CDXCmnData.GetInstance().LogOut.Error(0,
-                                   string.Format("PerfTuneupTempFilesSolution EmptyRecycleBinAsync Exception : {0}  ", exc.Message.ToString()));
+                                   string.Format("PerfTuneupTempFilesSolution EmptyRecycleBinAsync Exception : {0}  ", exc.Message));
                 return -1;
             }
         }

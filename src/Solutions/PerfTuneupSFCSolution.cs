@@ -94,7 +94,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
 			}
 			catch (Exception ex)
 			{
-				CDXCmnData.GetInstance().LogOut.Error(0, String.Format("PerfTuneupTempFilesSolution SystemFileCheckerUtilityAsync Exception : {0}  ", ex.Message.ToString()));
+				CDXCmnData.GetInstance().LogOut.Error(0, String.Format("PerfTuneupTempFilesSolution SystemFileCheckerUtilityAsync Exception : {0}  ", ex.Message));
 				return -1;
 			}
 		}

@@ -91,7 +91,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
 			}
 			catch (Exception e)
 			{
-				CDXCmnData.GetInstance().LogOut.Error(0, String.Format("PerfTuneupTempFilesSolution EnableStorageSenseAsync Exception : {0}  ", e.Message.ToString()));
+				CDXCmnData.GetInstance().LogOut.Error(0, String.Format("PerfTuneupTempFilesSolution EnableStorageSenseAsync Exception : {0}  ", e.Message));
 				return -1;
 			}
 		}

@@ -86,7 +86,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
 			}
 			catch (Exception e)
 			{
-				CDXCmnData.GetInstance().LogOut.Error(0, String.Format("PerfTuneupTempFilesSolution TemporaryFilesCleanUpAsync Exception : {0}  ", e.Message.ToString()));
+				CDXCmnData.GetInstance().LogOut.Error(0, String.Format("PerfTuneupTempFilesSolution TemporaryFilesCleanUpAsync Exception : {0}  ", e.Message));
 				return -1;
 			}
 		}
@@ -125,7 +125,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
 						}
 						catch (Exception ex)
 						{
-							CDXCmnData.GetInstance().LogOut.Error(0, String.Format("PerfTuneupTempFilesSolution EmptyFolder() Method Invoking file.Delete for file {0} Exception : {1}  ",file.Name, ex.Message.ToString()));
+							CDXCmnData.GetInstance().LogOut.Error(0, String.Format("PerfTuneupTempFilesSolution EmptyFolder() Method Invoking file.Delete for file {0} Exception : {1}  ",file.Name, ex.Message));
 						}
 						
 					}
@@ -153,13 +153,13 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
 
 						catch (Exception ex)
 						{
-							CDXCmnData.GetInstance().LogOut.Error(0, String.Format("PerfTuneupTempFilesSolution EmptyFolder() Method Invoking file.Delete for subfolder {0} Exception : {1}  ", subfolder.Name, ex.Message.ToString()));
+							CDXCmnData.GetInstance().LogOut.Error(0, String.Format("PerfTuneupTempFilesSolution EmptyFolder() Method Invoking file.Delete for subfolder {0} Exception : {1}  ", subfolder.Name, ex.Message));
 						}
 					}
 				}
 				catch (Exception ex)
 				{
-					CDXCmnData.GetInstance().LogOut.Error(0, String.Format("PerfTuneupTempFilesSolution Exception : {0}  ", ex.Message.ToString()));
+					CDXCmnData.GetInstance().LogOut.Error(0, String.Format("PerfTuneupTempFilesSolution Exception : {0}  ", ex.Message));
 				}
 			}
 			else

@@ -167,7 +167,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                 // errorCode holds a six-character string with a leading zero, for example
                 // "022018". If no browser branch set it, it is still null here.
                 var errcod = new PerfTuneUpCodeMapper(errorCode);
-                ReturnCode retCode = errcod.GetReturnCode() as ReturnCode;
+                ReturnCode retCode = errcod.GetReturnCode();
 
                 // The status is Success only when result is exactly 1. Both -1 and the untouched
                 // default of 0 map to GeneralError.
@@ -205,9 +205,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                         {
                             this.IECleanupResult = await IEBrowserCleanupAsync();
                             Guid.TryParse("11dc213c-e450-41e2-93ea-12fb363d66ad", out taskId);
-                            // The bool is compared through its string form, so only a true value,
-                            // which prints as "True", gives 1.
-                            this.result = this.IECleanupResult.ToString().Equals("True") ? 1 : -1;
+                            this.result = this.IECleanupResult ? 1 : -1;
                             this.errorMessage = this.result == 1 ? "IE11 Success." : "IE11 General Error.";
                             // IE uses 022018 for success and 022015 for failure.
                             this.errorCode = "0" + (this.result == 1 ? "22018" : "22015");
@@ -237,7 +235,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                             {
                                 case SubFolders.History:
                                     Guid.TryParse("0338bf7a-ebbf-45b3-a118-11ce02add86b", out taskId);
-                                    this.result = this.chromeResult.ChromeHistoryCleanup.ToString().Equals("True") ? 1 : -1;
+                                    this.result = this.chromeResult.ChromeHistoryCleanup ? 1 : -1;
                                     this.errorMessage = this.result == 1 ? "Chrome history cleanup Success." : "Chrome history General Error.";
                                     // All Chrome successes share 022025. Each Chrome failure has
                                     // its own code: 022020, 022021 or 022022.
@@ -245,13 +243,13 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                                     break;
                                 case SubFolders.Cookies:
                                     Guid.TryParse("597ed1e7-4da5-4c0d-ae62-514f25105011", out taskId);
-                                    this.result = this.chromeResult.ChromeCokiesCleanup.ToString().Equals("True") ? 1 : -1;
+                                    this.result = this.chromeResult.ChromeCokiesCleanup ? 1 : -1;
                                     this.errorMessage = this.result == 1 ? "Chrome cookies cleanup Success." : "Chrome cookies General Error.";
                                     this.errorCode = "0" + (this.result == 1 ? "22025" : "22021");
                                     break;
                                 case SubFolders.Cache:
                                     Guid.TryParse("d121c173-ee1f-464a-b870-7a18e1ec3fce", out taskId);
-                                    this.result = this.chromeResult.ChromeCacheCleanup.ToString().Equals("True") ? 1 : -1;
+                                    this.result = this.chromeResult.ChromeCacheCleanup ? 1 : -1;
                                     this.errorMessage = this.result == 1 ? "Chrome cache cleanup Success." : "Chrome cache General Error.";
                                     this.errorCode = "0" + (this.result == 1 ? "22025" : "22022");
                                     break;
@@ -281,7 +279,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                             {
                                 case SubFolders.History:
                                     Guid.TryParse("e0e9ca7d-f967-4270-b56a-4d418e6825bf", out taskId);
-                                    this.result = this.mozzilaResult.MozillaHistoryCleanup.ToString().Equals("True") ? 1 : -1;
+                                    this.result = this.mozzilaResult.MozillaHistoryCleanup ? 1 : -1;
                                     this.errorMessage = this.result == 1 ? "Firefox history cleanup Success." : "Firefox history General Error.";
                                     // All Firefox failures share 022032. Each Firefox success has
                                     // its own code: 022027, 022028 or 022029.
@@ -289,13 +287,13 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                                     break;
                                 case SubFolders.Cookies:
                                     Guid.TryParse("ec2c17c1-e89f-4581-bb59-de42ee964554", out taskId);
-                                    this.result = this.mozzilaResult.MozillaCookiesCleanup.ToString().Equals("True") ? 1 : -1;
+                                    this.result = this.mozzilaResult.MozillaCookiesCleanup ? 1 : -1;
                                     this.errorMessage = this.result == 1 ? "Firefox cookies cleanup Success." : "Firefox cookies General Error.";
                                     this.errorCode = "0" + (this.result == 1 ? "22028" : "22032");
                                     break;
                                 case SubFolders.Cache:
                                     Guid.TryParse("bced5ee4-5666-4dce-a027-ba52d712eeed", out taskId);
-                                    this.result = this.mozzilaResult.MozillaCacheCleanup.ToString().Equals("True") ? 1 : -1;
+                                    this.result = this.mozzilaResult.MozillaCacheCleanup ? 1 : -1;
                                     this.errorMessage = this.result == 1 ? "Firefox cache cleanup Success." : "Firefox cache General Error.";
                                     this.errorCode = "0" + (this.result == 1 ? "22029" : "22032");
                                     break;
@@ -362,7 +360,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
             catch (Exception ex)
             {
                 // Any failure is logged, and the method returns false rather than throwing.
-                CDXCmnData.GetInstance().LogOut.Error(0, $"PerfTuneupTempFilesSolution IEBrowserCleanupAsync Exception : {ex.Message.ToString()}  ", 0);
+                CDXCmnData.GetInstance().LogOut.Error(0, $"PerfTuneupTempFilesSolution IEBrowserCleanupAsync Exception : {ex.Message}  ", 0);
             }
 
             return CleanupResult;
@@ -418,7 +416,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                             }
                             catch (Exception ex)
                             {
-                                CDXCmnData.GetInstance().LogOut.Error(0, $"PerfTuneupTempFilesSolution ChromeBrowserCleanupAsync-History Exception : {ex.Message.ToString()}  ", 0);
+                                CDXCmnData.GetInstance().LogOut.Error(0, $"PerfTuneupTempFilesSolution ChromeBrowserCleanupAsync-History Exception : {ex.Message}  ", 0);
                             }
                         }
 
@@ -458,7 +456,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                             }
                             catch (Exception ex)
                             {
-                                CDXCmnData.GetInstance().LogOut.Error(0, $"PerfTuneupTempFilesSolution ChromeBrowserCleanupAsync-cookies Exception : {ex.Message.ToString()}  ", 0);
+                                CDXCmnData.GetInstance().LogOut.Error(0, $"PerfTuneupTempFilesSolution ChromeBrowserCleanupAsync-cookies Exception : {ex.Message}  ", 0);
                             }
                         }
 
@@ -481,7 +479,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                                 }
                                 catch (Exception ex)
                                 {
-                                    CDXCmnData.GetInstance().LogOut.Error(0, $"PerfTuneupTempFilesSolution ChromeBrowserCleanupAsync-cookies Exception : {ex.Message.ToString()}  ", 0);
+                                    CDXCmnData.GetInstance().LogOut.Error(0, $"PerfTuneupTempFilesSolution ChromeBrowserCleanupAsync-cookies Exception : {ex.Message}  ", 0);
                                 }
                             }
                         }
@@ -512,7 +510,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                         }
                         catch (Exception ex)
                         {
-                            CDXCmnData.GetInstance().LogOut.Error(0, $"PerfTuneupTempFilesSolution ChromeBrowserCleanupAsync-Cache Exception : {ex.Message.ToString()}  ", 0);
+                            CDXCmnData.GetInstance().LogOut.Error(0, $"PerfTuneupTempFilesSolution ChromeBrowserCleanupAsync-Cache Exception : {ex.Message}  ", 0);
                             // An exception reports the cache as not cleaned, even if an earlier
                             // deletion succeeded.
                             CleanupResult.ChromeCacheCleanup = false;
