@@ -84,11 +84,10 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
                 {
                     try
                     {
-                        int WebBrowserresult = 0;
                         PerfTuneupTaskResponse WebBrowserTaskResponse;
                         IPerfTuneupSolution WebBrowserSolution;
                         
-                        WebBrowserresult = this.WebBrowsersTest(out WebBrowserTaskResponse, out WebBrowserSolution);
+                        this.WebBrowsersTest(out WebBrowserTaskResponse, out WebBrowserSolution);
                         // A null solution is skipped, so the list of solutions may end up empty.
                         if (WebBrowserSolution != null)
                         {
@@ -99,7 +98,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
                         TaskResponses.Add(WebBrowserTaskResponse, solutionList);
                         return new PerfTuneupDiagnosticResult(TaskResponses, null);
                     }
-                    catch (Exception exception)
+                    catch (Exception)
                     {
                         throw;
                     }
@@ -127,13 +126,9 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
             // new Guid() is the all-zero Guid. TryParse below reads it back from the contract's
             // TestID string.
             Guid testId = new Guid();
-            string returncode = string.Empty;
             // The status starts as IssueDetected and only changes once Serialize has returned.
             PerfTuneupStatusId webBrowsersResult = PerfTuneupStatusId.IssueDetected;
-            string statusJsonResult = string.Empty;
-            string paramJsonString = string.Empty;
-            string webBrowsersJsonResult = string.Empty;
-            string testVerision = string.Empty;
+            string testVersion = string.Empty;
             try
             {
 
@@ -157,25 +152,20 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
                 // NoIssuesDetected.
                 webBrowsersResult = PerfTuneupStatusId.NoIssuesDetected;
 
-                // This is the string form of 2201, the same code that is passed to the task
-                // response below.
-                returncode = contract.CoreData.ReturnCode.ToString();
-                var returmessage = contract.CoreData.ReturnMessage;             
-                
-                testVerision = contract.CoreData.TestVersion;                
+                testVersion = contract.CoreData.TestVersion;                
 
                 // The TestID was written from testId, so this parse sets testId back to the same
                 // value.
                 Guid.TryParse(contract.CoreData.TestID, out testId);
                 // A leading "0" is added to the code, so 2201 becomes "02201".
-                var returnCode = new ReturnCodeMapper("0" + contract.CoreData.ReturnCode, DiagnosticModule.PerfTuneUpBL);
+                new ReturnCodeMapper("0" + contract.CoreData.ReturnCode, DiagnosticModule.PerfTuneUpBL);
                 // The error description and result code repeat the literals in the contract, so a
                 // change to the contract must be made here too.
-                taskResponse = new PerfTuneupTaskResponse(this.Name, this.Description, "No issues found during test execution.", startTime, DateTime.UtcNow, testId, testVerision, webBrowsersResult, 2201, SolutionType.Undefined);
+                taskResponse = new PerfTuneupTaskResponse(this.Name, this.Description, "No issues found during test execution.", startTime, DateTime.UtcNow, testId, testVersion, webBrowsersResult, 2201, SolutionType.Undefined);
                 // NoIssuesDetected converts to 0.
                 return (int)webBrowsersResult;
             }
-            catch (Exception exception)
+            catch (Exception)
             {
                 throw;
             }

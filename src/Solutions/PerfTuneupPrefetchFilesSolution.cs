@@ -46,7 +46,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
             try
             {
                 // The response id is fixed for this solution, so every run reports the same GUID.
-                var created = Guid.TryParse("50a45c2f-6603-4719-8338-858a5d08099b", out taskResponseGuid);
+                Guid.TryParse("50a45c2f-6603-4719-8338-858a5d08099b", out taskResponseGuid);
 
                 // The "0" prefix makes six-digit codes such as "022003" and "022004", which match
                 // the pattern in the code mapper.
@@ -69,7 +69,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                     {taskResponse, new List<ISolution>() {this}}
                 }, null);
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 throw;
             }

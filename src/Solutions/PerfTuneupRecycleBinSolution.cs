@@ -46,7 +46,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
             try
             {
                 // The response id is fixed for this solution, so every run reports the same GUID.
-                var created = Guid.TryParse("7eba4a18-368f-43df-b302-ba4c7671c5f2", out taskResponseGuid);
+                Guid.TryParse("7eba4a18-368f-43df-b302-ba4c7671c5f2", out taskResponseGuid);
 
                 // The "0" prefix makes "022007" or "022008", so the code mapper pattern finds a
                 // match.
@@ -69,7 +69,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                     {taskResponse, new List<ISolution>() {this}}
                 }, null);
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 throw;
             }

@@ -62,8 +62,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
 					, result == 1 ? PerfTuneupStatusId.CompletedSuccess : PerfTuneupStatusId.CompletedFail 
 					, Convert.ToInt32(returnCode.Code), Bridge.Client.BusinessLogic.CommonBL.SolutionType.System);
 				var solutions = new List<ISolution>() { this };
-				var result1 = new PerfTuneupDiagnosticResult(new Dictionary<TaskResponse, List<ISolution>>() { { response, solutions } });
-				return result1;
+				return new PerfTuneupDiagnosticResult(new Dictionary<TaskResponse, List<ISolution>>() { { response, solutions } });
 
 			}
 			catch (Exception)

@@ -48,7 +48,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
             try
             {
                 // The response id is fixed for this solution, so every run reports the same GUID.
-                var created = Guid.TryParse("cd374fdd-f453-41d1-a0e8-ca5a325c0619", out taskResponseGuid);
+                Guid.TryParse("cd374fdd-f453-41d1-a0e8-ca5a325c0619", out taskResponseGuid);
 
                 // The "0" prefix makes "022033" or "022034", so the code mapper pattern finds a
                 // match.
@@ -71,7 +71,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                     {taskResponse, new List<ISolution>() {this}}
                 }, null);
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 throw;
             }

@@ -166,8 +166,8 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
             {
                 // errorCode holds a six-character string with a leading zero, for example
                 // "022018". If no browser branch set it, it is still null here.
-                var errcod = new PerfTuneUpCodeMapper(errorCode);
-                ReturnCode retCode = errcod.GetReturnCode();
+                var codeMapper = new PerfTuneUpCodeMapper(errorCode);
+                ReturnCode retCode = codeMapper.GetReturnCode();
 
                 // The status is Success only when result is exactly 1. Both -1 and the untouched
                 // default of 0 map to GeneralError.
@@ -210,11 +210,10 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                             // IE uses 022018 for success and 022015 for failure.
                             this.errorCode = "0" + (this.result == 1 ? "22018" : "22015");
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
                             // Any exception here is reported as the IE fatal code 022016, whatever
                             // the message says.
-                            string s = ex.Message;
                             this.IECleanupResult = false;
                             this.result = -1;
                             this.errorMessage = "IE11 Fatal Error.";
@@ -255,9 +254,8 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                                     break;
                             }
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
-                            string s = ex.Message;
                             this.chromeResult.ChromeCacheCleanup = false;
                             this.chromeResult.ChromeHistoryCleanup = false;
                             this.chromeResult.ChromeCokiesCleanup = false;
@@ -299,9 +297,8 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                                     break;
                             }
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
-                            string s = ex.Message;
                             this.mozzilaResult.MozillaCacheCleanup = false;
                             this.mozzilaResult.MozillaHistoryCleanup = false;
                             this.mozzilaResult.MozillaCookiesCleanup = false;
@@ -317,9 +314,8 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
                 // taskid keeps its previous value.
                 this.taskid = taskId;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string s = ex.Message;
             }
         }
 
