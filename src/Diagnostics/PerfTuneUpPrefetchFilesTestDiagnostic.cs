@@ -26,9 +26,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
         {
             Name = "Prefetch Files Diagnositc Test";
             Description = "This made Prefetch File Check before clean up temporary files";
-            // Id 2 among the tune-up diagnostics; the recycle bin check uses 3 and search indexing
-            // 5, so ids stay distinct.
-            DiagnosticId = 2;
+            DiagnosticId = (int)PefTuneupDiagnosticId.PrefetchFiles;
             // Unlike the other two checks, this property has a setter, so callers can change the
             // minimum version after construction.
             MinimumFusionVersion = new Version(1, 55);

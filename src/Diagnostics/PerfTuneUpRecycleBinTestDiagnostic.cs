@@ -26,7 +26,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
         {
             Name = "Recycle Bin Diagnositc Test";
             Description = "This made Recycle Bim size check before empty the files";
-            DiagnosticId = 3;
+            DiagnosticId = (int)PefTuneupDiagnosticId.RecycleBin;
             // Parsed from a four-part string, so the build and revision parts count when versions
             // are compared.
             MinimumFusionVersion = new Version("1.53.3332.0");

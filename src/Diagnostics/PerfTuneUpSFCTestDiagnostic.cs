@@ -22,11 +22,9 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
         /// </summary>
         public PerfTuneUpSFCTestDiagnostic()
         {
-            // DiagnosticId is 0 here, 1 for temporary files and 6 for Storage Sense, so each
-            // diagnostic keeps a distinct identifier.
             Name = "SFC Diagnositc Test";
             Description = "This made SFC Check before execution the SFC.exe";
-            this.DiagnosticId = 0;
+            this.DiagnosticId = (int)PefTuneupDiagnosticId.SystemFileCheck;
             // Version(1, 52) leaves build and revision undefined (-1), so it compares below any
             // 1.52.x version that sets a build number.
             MinimumFusionVersion = new Version(1, 52);

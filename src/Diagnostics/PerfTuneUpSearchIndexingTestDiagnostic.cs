@@ -26,9 +26,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
         {
             Name = "Search Indexing Diagnostic Test";
             Description = "This vefiry wsearch windows service status";
-            // Id 5 among the tune-up diagnostics; prefetch uses 2 and recycle bin 3, so ids stay
-            // distinct.
-            DiagnosticId = 5;
+            DiagnosticId = (int)PefTuneupDiagnosticId.SearchIndexing;
             MinimumFusionVersion = new Version("1.53.3332.0");
         }
 

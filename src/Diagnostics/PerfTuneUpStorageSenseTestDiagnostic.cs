@@ -24,9 +24,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
         {
             Name = "Storage Sense Diagnostic Test";
             Description = "This vefiry the if Storage Sense regkey is enable";
-            // DiagnosticId 6 must stay distinct from the SFC (0) and temporary files (1)
-            // diagnostics.
-            this.DiagnosticId = 6;
+            this.DiagnosticId = (int)PefTuneupDiagnosticId.StorageSense;
             // Parsed from text, so all four parts are set; this property has no setter, unlike the
             // other two diagnostics.
             MinimumFusionVersion = new Version("1.53.3332.0");

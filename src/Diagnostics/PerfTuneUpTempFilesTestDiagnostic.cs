@@ -24,8 +24,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
         {
             Name = "Temporary File Diagnositc Test";
             Description = "This made Temp File Check before clean up temporary files";
-            // DiagnosticId 1 sits between SFC (0) and Storage Sense (6).
-            this.DiagnosticId = 1;
+            this.DiagnosticId = (int)PefTuneupDiagnosticId.TemporaryFiles;
             // Version(1,55) has undefined build and revision, so it sorts below 1.55.0.
             MinimumFusionVersion = new Version(1,55);
         }

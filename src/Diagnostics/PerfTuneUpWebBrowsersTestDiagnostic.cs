@@ -23,10 +23,9 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
         /// </summary>
         public PerfTuneUpWebBrowsersTestDiagnostic()
         {
-            // The DiagnosticId of 4 matches PefTuneupDiagnosticId.WebBrowserCleanUp.
             this.Name = "Web Browsers Diagnostic Test";
             this.Description = "This test checks the size of cache, history and cookies for FireFox, IE and Chrome ";
-            this.DiagnosticId = 4;
+            this.DiagnosticId = (int)PefTuneupDiagnosticId.WebBrowserCleanUp;
             // Callers compare against this minimum, so raising it hides the diagnostic from older
             // library versions.
             this.MinimumFusionVersion = new Version("1.53.3332.0");

@@ -27,7 +27,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
         {
             Name = "Prefetch Files Solution";
             Description = "This solution will clean up the system prefetch files to free up disk space";
-            SolutionId = 2;
+            SolutionId = (int)PefTuneupSolutionId.PrefetchFiles;
         }
 
 

@@ -27,7 +27,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
         {
             Name = "Recycle Bin Solution";
             Description = "This solution will empty up the recycle bin";
-            SolutionId = 3;
+            SolutionId = (int)PefTuneupSolutionId.RecycleBin;
         }
 
 

@@ -27,7 +27,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
         {
             Name = "System File Check Solution";
             Description = "This solution will execute the windows system file checker (SFC.exe) in order scan and try to repair missing or corrupted system files";
-            SolutionId = 0;
+            SolutionId = (int)PefTuneupSolutionId.SystemFileCheck;
         }
 
         public Task<ISolution> GetSolutionAsync()

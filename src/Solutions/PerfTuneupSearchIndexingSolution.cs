@@ -29,7 +29,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
         {
             Name = "Disable Search Indexing Solution";
             Description = "This solution will stop wsearch windows service";
-            SolutionId = 6;
+            SolutionId = (int)PefTuneupSolutionId.SearchIndexing;
         }
 
 

@@ -28,7 +28,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
         {
             Name = "Enable Storage Sense Solution";
             Description = "This solution will enable storage sense registry key";
-			SolutionId = 5;
+			SolutionId = (int)PefTuneupSolutionId.StorageSense;
         }
 
         public Task<ISolution> GetSolutionAsync()

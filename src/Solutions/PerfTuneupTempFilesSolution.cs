@@ -26,7 +26,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
         {
             Name = "Temporary Files Solution";
             Description = "This solution will clean up the system and local user temporary files to free up disk space";
-            SolutionId = 1;
+            SolutionId = (int)PefTuneupSolutionId.TemporaryFiles;
         }
 
         public Task<ISolution> GetSolutionAsync()

@@ -119,7 +119,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
             // lowercased folder name; for example, Chrome with Cache gives "This solution cleans
             // up the Chrome cache folder."
             this.Description = "This solution cleans up the " + browserName.ToString() + " " + (subFolder.ToString().Equals("IE") ? "history, cookies and cache folders" : subFolder.ToString().ToLower() + " folder.");
-            this.SolutionId = 4;
+            this.SolutionId = (int)PefTuneupSolutionId.WebBrowserCleanUp;
             this.BrowserName = browserName;
             this.SubFolder = subFolder;
         }
