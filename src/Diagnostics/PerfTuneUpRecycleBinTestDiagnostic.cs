@@ -57,7 +57,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
                     try
                     {
 
-                        RecycleBinTest(out DataTypes.PerfTuneupTaskResponse taskResponse, out IPerfTuneupSolution solution);
+                        RecycleBinTest(out PerfTuneupTaskResponse taskResponse, out IPerfTuneupSolution solution);
                         // The solution list is added even when empty, so the response key is
                         // always paired with a list, never with null.
                         if (solution != null)

@@ -166,7 +166,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
             ReturnCode retCode = null;
             if (!string.IsNullOrEmpty(returncode))
             {
-                var returnCode = new ReturnCodeMapper(returncode, CommonBL.DiagnosticModule.Perfotune);
+                var returnCode = new ReturnCodeMapper(returncode, DiagnosticModule.Perfotune);
                 // The lookup key is the full type name, namespace included.
                 retCode = returnCode.GetReturnCodeforTest(this.GetType().ToString());
             }

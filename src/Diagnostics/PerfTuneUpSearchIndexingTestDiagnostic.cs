@@ -56,7 +56,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
                     try
                     {
 
-                        SearchIndexingTest(out DataTypes.PerfTuneupTaskResponse taskResponse, out IPerfTuneupSolution solution);
+                        SearchIndexingTest(out PerfTuneupTaskResponse taskResponse, out IPerfTuneupSolution solution);
                         // The solution list is added even when empty, so the response key is
                         // always paired with a list, never with null.
                         if (solution != null)

@@ -162,7 +162,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
             ReturnCode retCode = null;
             if (!string.IsNullOrEmpty(returncode))
             {
-                var returnCode = new ReturnCodeMapper(returncode, CommonBL.DiagnosticModule.Perfotune);
+                var returnCode = new ReturnCodeMapper(returncode, DiagnosticModule.Perfotune);
                 // Keyed by the full type name including namespace.
                 retCode = returnCode.GetReturnCodeforTest(this.GetType().ToString());
             }

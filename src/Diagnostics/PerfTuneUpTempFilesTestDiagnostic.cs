@@ -161,7 +161,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Diagnostics
             ReturnCode retCode = null;
             if (!string.IsNullOrEmpty(returncode))
             {
-                var returnCode = new ReturnCodeMapper(returncode, CommonBL.DiagnosticModule.Perfotune);
+                var returnCode = new ReturnCodeMapper(returncode, DiagnosticModule.Perfotune);
                 // Lookup uses the namespace-qualified type name.
                 retCode = returnCode.GetReturnCodeforTest(this.GetType().ToString());
             }

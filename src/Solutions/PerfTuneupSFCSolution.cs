@@ -32,7 +32,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
 
         public Task<ISolution> GetSolutionAsync()
         {
-            throw new System.NotSupportedException();
+            throw new NotSupportedException();
         }
 
 		public async Task<BaseDiagnosticResult> RunSolutionAsync()
@@ -60,7 +60,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
 					, startTime, DateTime.UtcNow
 					, Uid, "1.0.0.2"
 					, result == 1 ? PerfTuneupStatusId.CompletedSuccess : PerfTuneupStatusId.CompletedFail 
-					, Convert.ToInt32(returnCode.Code), Bridge.Client.BusinessLogic.CommonBL.SolutionType.System);
+					, Convert.ToInt32(returnCode.Code), SolutionType.System);
 				var solutions = new List<ISolution>() { this };
 				return new PerfTuneupDiagnosticResult(new Dictionary<TaskResponse, List<ISolution>>() { { response, solutions } });
 

@@ -31,7 +31,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
 
         public Task<ISolution> GetSolutionAsync()
         {
-            throw new System.NotSupportedException();
+            throw new NotSupportedException();
         }
 
 		public async Task<BaseDiagnosticResult> RunSolutionAsync()
@@ -51,7 +51,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
 					, startTime, DateTime.UtcNow
 					, Uid, "1.0.0.2"
 					, result == 1 ? PerfTuneupStatusId.CompletedSuccess : PerfTuneupStatusId.CompletedFail
-					, Convert.ToInt32(returnCode.Code), Bridge.Client.BusinessLogic.CommonBL.SolutionType.System);
+					, Convert.ToInt32(returnCode.Code), SolutionType.System);
 				var solutions = new List<ISolution>() { this };
 				return new PerfTuneupDiagnosticResult(new Dictionary<TaskResponse, List<ISolution>>() { { response, solutions } });
 
@@ -70,7 +70,7 @@ namespace Ixvevo.Bridge.Client.BusinessLogic.PerfTuneupBL.Solutions
 				// The return value of EmptyFolder is ignored here. The reported outcome depends
 				// only on whether the user Temp folder was deleted, so failures in the Windows
 				// temp folder do not change the result.
-				EmptyFolder(new DirectoryInfo(System.Environment.ExpandEnvironmentVariables(@"%WINDIR%\\Temp")));
+				EmptyFolder(new DirectoryInfo(Environment.ExpandEnvironmentVariables(@"%WINDIR%\\Temp")));
 				// This path is passed to the helper without being expanded, unlike the one above.
 				// Whether %LocalAppData% gets resolved depends on the helper.
 				var result = await FileSystemHelper.DeleteFileSystemObjectAsync(@"%LocalAppData%\\Temp");
