@@ -35,7 +35,7 @@ namespace PerfTuneupBL.Tests
             Assert.Equal(expected.Count, results.Count);
             for (int i = 0; i < expected.Count; i++)
             {
-                KeyValuePair<TaskResponse, List<Ixvevo.Bridge.Client.BusinessLogic.CommonBL.Interfaces.ISolution>> entry = Assert.Single(results[i].TaskResponses);
+                var entry = Assert.Single(results[i].TaskResponses);
                 Assert.Equal(expected[i].Diagnostic.Name, entry.Key.Name);
                 Assert.Equal((int)PerfTuneupStatusId.NoIssuesDetected, entry.Key.Status);
                 Assert.Equal(2201, entry.Key.ResultCode);
